@@ -1,0 +1,58 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+//Atributo necesario para la correcta ejecución
+//Ya que, en caso de que el script no se incluya a un objeto con componente RelativeZeroMovement
+//lo añadirá forzosamente.
+[RequireComponent(typeof(RelativeZeroMovement))]
+public class ShipAI : MonoBehaviour
+{
+    public BallMovement Ball;
+
+    public RelativeZeroMovement Movement { get; private set; }
+    private ShipMovement _playerMovement;
+    
+    #region Utility Attributes
+    public Image LeftButton;
+    public Image RightButton;
+    public Text Title;
+    #endregion
+
+    //Inicialización de propiedades
+    private void Awake()
+    {
+        Movement = GetComponent<RelativeZeroMovement>();
+        _playerMovement = GetComponent<ShipMovement>();
+        // The player script stays off so that two scripts never write AngularSpeed in the same
+        // frame.
+        _playerMovement.enabled = false;
+    }
+
+    private void Update()
+    {
+        // The difference is folded into 0..1 of a half turn; the square root makes the ship
+        // respond sharply even to small gaps.
+        float angle = Ball.Movement.Angle % 360 - Movement.Angle % 360;
+        float cos = Mathf.Sign(angle);
+        angle = Mathf.Abs(angle);
+        // Choosing the shorter way round makes the magnitude symmetric, but the sign keeps its raw
+        // direction.
+        angle = angle > 180 ? 360 - angle : angle;
+        angle /= 180f;
+        float sen = cos * Mathf.Sqrt(Mathf.Abs(angle));
+
+        Movement.AngularSpeed = sen * 400;
+
+        // Any input on the player's axis hands control over for good: the AI removes itself and
+        // the UI hints light up.
+        if (Input.GetAxis(_playerMovement.MovementInput) != 0)
+        {
+            Movement.AngularSpeed = 0;
+            _playerMovement.enabled = true;
+            Destroy(this);
+            LeftButton.color = Color.white;
+            RightButton.color = Color.white;
+            Title.color = Color.white;
+        }
+    }
+}
