@@ -6,13 +6,12 @@ public class CanScale : MonoBehaviour
     public IEnumerator Resize(float size, float duration)
     {
         float elapsed = 0f;
+        // The drop is measured from the starting height, so the object ends 0.5 lower at any frame
+        // rate.
+        float rawY = transform.position.y;
 
-        // Each frame moves the object down from its current y, so the total drop adds up over the
-        // frames and is not a fixed 0.5.
         while (elapsed <= duration)
         {
-            float rawY = transform.position.y;
-
             // With size 2 the scale grows from 1 toward 3 over the duration.
             transform.localScale = new Vector3(1f + elapsed / duration * size, 1f + elapsed / duration * size, 1f);
             transform.position = new Vector3(transform.position.x, rawY - (.5f * (elapsed / duration)), transform.position.z);
