@@ -30,14 +30,12 @@ public class ShipAI : MonoBehaviour
 
     private void Update()
     {
-        // The difference is folded into 0..1 of a half turn; the square root makes the ship
+        // The difference is taken the shorter way round, from -180 to 180 however many turns either
+        // angle has made, and folded into 0..1 of a half turn; the square root makes the ship
         // respond sharply even to small gaps.
-        float angle = Ball.Movement.Angle % 360 - Movement.Angle % 360;
+        float angle = ((Ball.Movement.Angle - Movement.Angle) % 360 + 540) % 360 - 180;
         float cos = Mathf.Sign(angle);
         angle = Mathf.Abs(angle);
-        // Choosing the shorter way round makes the magnitude symmetric, but the sign keeps its raw
-        // direction.
-        angle = angle > 180 ? 360 - angle : angle;
         angle /= 180f;
         float sen = cos * Mathf.Sqrt(Mathf.Abs(angle));
 
