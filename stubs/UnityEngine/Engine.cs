@@ -93,9 +93,10 @@ namespace UnityEngine
 
 		private static void Call(MonoBehaviour script, string name, params object[] args)
 		{
+			if (script.Destroyed)
+				return;
 			MethodInfo method = script.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Array.ConvertAll(args, a => a.GetType()));
-			if (!script.Destroyed)
-				method?.Invoke(script, BindingFlags.DoNotWrapExceptions, null, args, null);
+			method?.Invoke(script, BindingFlags.DoNotWrapExceptions, null, args, null);
 		}
 
 		/// <summary>
@@ -114,10 +115,11 @@ namespace UnityEngine
 					if (Math.Abs(gap.x) < reach.x && Math.Abs(gap.y) < reach.y && Math.Abs(gap.z) < reach.z
 						&& touching.Add((boxes[i], boxes[j])) && !_touching.Contains((boxes[i], boxes[j])))
 					{
-						foreach (MonoBehaviour script in boxes[i].gameObject.Components.OfType<MonoBehaviour>().ToArray())
-							Call(script, "OnCollisionEnter", new Collision(boxes[j].gameObject));
-						foreach (MonoBehaviour script in boxes[j].gameObject.Components.OfType<MonoBehaviour>().ToArray())
-							Call(script, "OnCollisionEnter", new Collision(boxes[i].gameObject));
+						foreach ((BoxCollider self, BoxCollider other) in new[] { (boxes[i], boxes[j]), (boxes[j], boxes[i]) })
+						{
+							foreach (MonoBehaviour script in self.gameObject.Components.OfType<MonoBehaviour>().ToArray())
+								Call(script, "OnCollisionEnter", new Collision(other.gameObject));
+						}
 					}
 				}
 			}
