@@ -126,8 +126,8 @@ public class GameTests
 	[Fact]
 	public void AiShipTurnsTheShorterWayRoundToTheBall()
 	{
-		// Ball at 170 and ship at -170, either side of 180, before the first frame reads them.
 		Game.Start(1);
+		// Ball at 170 and ship at -170, either side of 180, before the first frame reads them.
 		Ball.transform.position = new Vector3(6f * Mathf.Cos(170f * Mathf.Deg2Rad), 6f * Mathf.Sin(170f * Mathf.Deg2Rad), 0f);
 		Ship(1).transform.position = new Vector3(Ball.transform.position.x, -Ball.transform.position.y, 20f);
 		Game.Play("0.02");
