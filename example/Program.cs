@@ -76,7 +76,7 @@ public static class Game
 				+ $" hints {Shade(Get<Image>("Left" + ship).color)}/{Shade(Get<Image>("Right" + ship).color)}/{Shade(Get<Text>("Title" + ship).color)}";
 		}
 		return screen + $", Escape/Restart {Shade(Get<Image>("Escape").color)}/{Shade(Get<Image>("Restart").color)}, "
-			+ $"background {Shade(Camera.main.backgroundColor)}, time scale {Time.timeScale}";
+			+ $"camera {Camera.main.transform.localPosition}, background {Shade(Camera.main.backgroundColor)}, time scale {Time.timeScale}";
 	}
 
 	private static string Shade(Color color)

@@ -35,7 +35,7 @@ public class CameraShake : MonoBehaviour
 
 			transform.localPosition = new Vector3(x, y, originalPos.z);
 
-			elapsed += Time.deltaTime;
+			elapsed += Time.unscaledDeltaTime;
 			yield return null;
 		}
 

@@ -193,6 +193,7 @@ public class GameTests
 		Assert.Equal(Color.white, Camera.main.backgroundColor);
 		Game.Play("0.45");
 		Assert.Equal(0f, Time.timeScale);
+		Assert.Equal(new Vector3(0f, 0f, 0f), Camera.main.transform.localPosition);
 		Game.Play("0.1");
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(Color.black, Camera.main.backgroundColor);

@@ -31,6 +31,7 @@ namespace UnityEngine
 			_inFrame = true;
 			FrameCount++;
 			Time.deltaTime = seconds * Time.timeScale;
+			Time.unscaledDeltaTime = seconds;
 			Time.realtimeSinceStartup += seconds;
 			foreach (MonoBehaviour script in Scripts())
 			{
