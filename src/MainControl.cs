@@ -10,8 +10,7 @@ public class MainControl : MonoBehaviour
 
     private void Update()
     {
-        // Any key other than Escape starts the transition, and it starts again on every frame the
-        // key is held.
+        // Any key other than Escape starts the transition, once.
         if (Input.anyKey)
         {
             if (Input.GetKey(KeyCode.Escape))
@@ -19,6 +18,8 @@ public class MainControl : MonoBehaviour
                 Application.Quit();
                 return;
             }
+            if (Animator.GetBool("_rotate"))
+                return;
             Animator.SetBool("_rotate",true);
             StartCoroutine(Can.Resize(2f, 1f));
             StartCoroutine(Fade(1f));
