@@ -53,10 +53,10 @@ public class BallMovement : MonoBehaviour
 		{
 			// The ship's offset from the ball, scaled by 4.575, sets a new angular speed; a hit
 			// off centre sends the ball sideways faster.
-			float cos = Mathf.Sin(Movement.Angle * Mathf.Deg2Rad) * ((-(transform.position.x) + collision.transform.position.x) / 4.575f);
-			float sen = Mathf.Cos(Movement.Angle * Mathf.Deg2Rad) * ((-(transform.position.y) + collision.transform.position.y) / 4.575f);
+			float sin = Mathf.Sin(Movement.Angle * Mathf.Deg2Rad) * ((-(transform.position.x) + collision.transform.position.x) / 4.575f);
+			float cos = Mathf.Cos(Movement.Angle * Mathf.Deg2Rad) * ((-(transform.position.y) + collision.transform.position.y) / 4.575f);
 
-			Movement.AngularSpeed = 250 * cos - 250 * sen;
+			Movement.AngularSpeed = 250 * sin - 250 * cos;
 
 			// The depth speed grows by Acceleration on each hit, held between 10 and 70, and then
 			// flips sign so the ball heads back.
