@@ -34,12 +34,12 @@ public class ShipAI : MonoBehaviour
         // angle has made, and folded into 0..1 of a half turn; the square root makes the ship
         // respond sharply even to small gaps.
         float angle = ((Ball.Movement.Angle - Movement.Angle) % 360 + 540) % 360 - 180;
-        float cos = Mathf.Sign(angle);
+        float direction = Mathf.Sign(angle);
         angle = Mathf.Abs(angle);
         angle /= 180f;
-        float sen = cos * Mathf.Sqrt(Mathf.Abs(angle));
+        float speed = direction * Mathf.Sqrt(angle);
 
-        Movement.AngularSpeed = sen * 400;
+        Movement.AngularSpeed = speed * 400;
 
         // Any input on the player's axis hands control over for good: the AI removes itself and
         // the UI hints light up.
